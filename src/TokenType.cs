@@ -1,0 +1,12 @@
+namespace Misadex.SmartFiltering.Base
+{
+    /// <summary>
+    /// The differnt token-types
+    /// </summary>
+    public enum TokenType
+    {
+        Equals,
+        Range,
+        Calculator
+    }
+}

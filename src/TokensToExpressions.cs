@@ -1,0 +1,30 @@
+namespace Misadex.SmartFiltering.Base
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    public static class TokensToExpressions
+    {
+        public static List<FilterExpression> ToExpressions(Dictionary<string, List<Token>> tokens)
+        {
+            var filterExpressions = new List<FilterExpression>();
+            foreach (var pair in tokens)
+            {
+                var firstToken = pair.Value.First();
+
+                switch (firstToken.TokenType)
+                {
+                    case TokenType.Equals:
+                        filterExpressions.Add(new EqualsParser().Parse(pair.Value, pair.Key));
+                        break;
+                    case TokenType.Range:
+                        filterExpressions.Add(RangeParser.Parse(pair.Value, pair.Key));
+                        break;
+                    case TokenType.Calculator:
+                        break;
+                }
+            }
+            return filterExpressions;
+        }
+    }
+}
