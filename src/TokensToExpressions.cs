@@ -21,6 +21,7 @@ namespace Misadex.SmartFiltering.Base
                         filterExpressions.Add(RangeParser.Parse(pair.Value, pair.Key));
                         break;
                     case TokenType.Calculator:
+                        filterExpressions.Add(CalculatorParser.Parse(pair.Value, pair.Key));
                         break;
                 }
             }
