@@ -10,20 +10,26 @@ namespace Misadex.SmartFiltering.Base
     /// </summary>
     public class EqualsParser
     {
-        public FilterExpression Parse(List<Token> expressions, string fieldName)
+        public List<FilterExpression> Parse(List<Token> expressions, string fieldName)
         {
-            var finalExpression = this.Parse(expressions.First().TokenString, fieldName, expressions.First().FieldType);
+            var finalExpressions = new List<FilterExpression> { this.Parse(expressions.First().TokenString, fieldName, expressions.First().FieldType) };
 
             for (int i = 1; i < expressions.Count; i++)
             {
                 var innerExpression = this.Parse(expressions[i].TokenString, fieldName, expressions[i].FieldType);
+                var finalExpression = finalExpressions.Find(p => p.Operator == innerExpression.Operator);
+                if (finalExpression == null)
+                {
+                    finalExpressions.Add(innerExpression);
+                    continue;
+                }
                 var innerExpressionList = new List<object>();
                 innerExpressionList.AddRange(finalExpression.Values);
                 innerExpressionList.AddRange(innerExpression.Values);
                 finalExpression.Values = innerExpressionList.ToArray();
             }
 
-            return finalExpression;
+            return finalExpressions;
         }
 
         public FilterExpression Parse(string input, string fieldName, Type valueType)

@@ -15,22 +15,28 @@ namespace Misadex.SmartFiltering.Base
         public string FieldName { get; set; }
         public Type ValueType { get; set; }
 
-        public static FilterExpression Parse(List<Token> expressions, string fieldName)
+        public static List<FilterExpression> Parse(List<Token> expressions, string fieldName)
         {
             var range = new RangeParser(expressions.First().TokenString, fieldName, expressions.First().FieldType);
-            var finalExpression = range.Parse();
+            var finalExpressions = new List<FilterExpression> { range.Parse() };
 
             for (int i = 1; i < expressions.Count; i++)
             {
                 range = new RangeParser(expressions[i].TokenString, fieldName, expressions[i].FieldType);
                 var innerExpression = range.Parse();
+                var finalExpression = finalExpressions.Find(p => p.Operator == innerExpression.Operator);
+                if (finalExpression == null)
+                {
+                    finalExpressions.Add(innerExpression);
+                    continue;
+                }
                 var innerExpressionList = new List<object>();
                 innerExpressionList.AddRange(finalExpression.Values);
                 innerExpressionList.AddRange(innerExpression.Values);
                 finalExpression.Values = innerExpressionList.ToArray();
             }
 
-            return finalExpression;
+            return finalExpressions;
         }
 
         public RangeParser(string token, string fieldName, Type valueType)

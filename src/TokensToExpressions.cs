@@ -8,17 +8,17 @@ namespace Misadex.SmartFiltering.Base
         public static List<FilterExpression> ToExpressions(Dictionary<string, List<Token>> tokens)
         {
             var filterExpressions = new List<FilterExpression>();
-            foreach (var pair in tokens)
+            foreach (var pair in tokens.SelectMany(field => field.Value.GroupBy(p => p.TokenType), (field, group) => new KeyValuePair<string, List<Token>>(field.Key, group.ToList())))
             {
                 var firstToken = pair.Value.First();
 
                 switch (firstToken.TokenType)
                 {
                     case TokenType.Equals:
-                        filterExpressions.Add(new EqualsParser().Parse(pair.Value, pair.Key));
+                        filterExpressions.AddRange(new EqualsParser().Parse(pair.Value, pair.Key));
                         break;
                     case TokenType.Range:
-                        filterExpressions.Add(RangeParser.Parse(pair.Value, pair.Key));
+                        filterExpressions.AddRange(RangeParser.Parse(pair.Value, pair.Key));
                         break;
                     case TokenType.Calculator:
                         filterExpressions.Add(CalculatorParser.Parse(pair.Value, pair.Key));

@@ -42,13 +42,14 @@ namespace Misadex.SmartFiltering.Base.Tests
         }
 
         [Fact]
-        public void EqualsParserJoinsTheValuesOfAllTokens()
+        public void EqualsParserJoinsTheValuesOfTokensWithTheSameOperator()
         {
-            var expression = new EqualsParser().Parse(Tokens("Jo*|Ann", typeof(string)), "Name");
+            var expressions = new EqualsParser().Parse(Tokens("Jo*|<5|Ann*|<7", typeof(string)), "Name");
 
-            Assert.Equal(Operator.Like, expression.Operator);
-            Assert.Equal("Name", expression.PropertyName);
-            Assert.Equal(new object[] { "Jo*", "Ann" }, expression.Values);
+            Assert.Equal(new[] { Operator.Like, Operator.LessThan }, expressions.Select(p => p.Operator));
+            Assert.All(expressions, p => Assert.Equal("Name", p.PropertyName));
+            Assert.Equal(new object[] { "Jo*", "Ann*" }, expressions[0].Values);
+            Assert.Equal(new object[] { "5", "7" }, expressions[1].Values);
         }
 
         [Theory]
@@ -71,10 +72,11 @@ namespace Misadex.SmartFiltering.Base.Tests
         [Fact]
         public void RangeParserJoinsSeveralRanges()
         {
-            var expression = RangeParser.Parse(Tokens("18..30|40..50", typeof(int)), "Age");
+            var expressions = RangeParser.Parse(Tokens("18..30|60..|40..50", typeof(int)), "Age");
 
-            Assert.Equal(Operator.BetweenIncluding, expression.Operator);
-            Assert.Equal(new object[] { "18", "30", "40", "50" }, expression.Values);
+            Assert.Equal(new[] { Operator.BetweenIncluding, Operator.GreaterThanOrEqual }, expressions.Select(p => p.Operator));
+            Assert.Equal(new object[] { "18", "30", "40", "50" }, expressions[0].Values);
+            Assert.Equal(new object[] { "60" }, expressions[1].Values);
         }
 
         [Theory]
@@ -98,16 +100,17 @@ namespace Misadex.SmartFiltering.Base.Tests
         }
 
         [Fact]
-        public void TokensToExpressionsGivesOneExpressionPerFieldByItsFirstToken()
+        public void TokensToExpressionsGivesOneExpressionPerFieldAndKindOfToken()
         {
             var expressions = TokensToExpressions.ToExpressions(new Dictionary<string, List<Token>>
             {
-                { "Age", Tokens("18..30", typeof(int)) },
-                { "Name", Tokens("Ann|Bo", typeof(string)) },
+                { "Age", Tokens("18..30|5", typeof(int)) },
+                { "Name", Tokens("Ann|Bo|1..5", typeof(string)) },
             });
 
-            Assert.Equal(new[] { "Age", "Name" }, expressions.Select(p => p.PropertyName));
-            Assert.Equal(new[] { Operator.BetweenIncluding, Operator.Equals }, expressions.Select(p => p.Operator));
+            Assert.Equal(new[] { "Age", "Age", "Name", "Name" }, expressions.Select(p => p.PropertyName));
+            Assert.Equal(new[] { Operator.BetweenIncluding, Operator.Equals, Operator.Equals, Operator.BetweenIncluding }, expressions.Select(p => p.Operator));
+            Assert.Equal(new object[] { "Ann", "Bo" }, expressions[2].Values);
         }
 
         [Fact]
