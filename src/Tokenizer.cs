@@ -24,7 +24,6 @@ namespace Misadex.SmartFiltering.Base
         public Token[] Parse()
         {
             return this.originalInput.Split(new[] { this.tokenSeperator }, StringSplitOptions.RemoveEmptyEntries)
-                              .ToArray()
                               .Select(p => new Token
                                                {
                                                    TokenString = cleanTokenString(p),
