@@ -10,9 +10,7 @@ namespace Misadex.SmartFiltering.Base
             var filterExpressions = new List<FilterExpression>();
             foreach (var pair in tokens.SelectMany(field => field.Value.GroupBy(p => p.TokenType), (field, group) => new KeyValuePair<string, List<Token>>(field.Key, group.ToList())))
             {
-                var firstToken = pair.Value.First();
-
-                switch (firstToken.TokenType)
+                switch (pair.Value.First().TokenType)
                 {
                     case TokenType.Equals:
                         filterExpressions.AddRange(new EqualsParser().Parse(pair.Value, pair.Key));
